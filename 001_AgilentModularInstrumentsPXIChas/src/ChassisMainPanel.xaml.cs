@@ -18,7 +18,7 @@ namespace Agilent.ModularInstruments.PXIChassis.Sfp
         const int TriggerBusCount = 8;
         const int AlarmCount = 7;
 
-        private Instr mInstr;
+        private DriverWrapper mInstr;
 
         /// <summary>
         /// The default constructor makes these buffers the size of the constants. The public
@@ -128,7 +128,7 @@ namespace Agilent.ModularInstruments.PXIChassis.Sfp
             InitializeMeasurementFunction();
         }
 
-        public ChassisPanel(Instr instr)
+        public ChassisPanel(DriverWrapper instr)
         {
             mInstr = instr;
             InitializeComponent();
@@ -474,12 +474,12 @@ namespace Agilent.ModularInstruments.PXIChassis.Sfp
         #endregion
         public void Refresh()
         {
-            // IsRefresh stays true while the readings are pushed into the controls. If either step
+            // IsRefreshState stays true while the readings are pushed into the controls. If either step
             // throws, it is never reset to false.
-            mInstr.IsRefresh = true;
+            mInstr.IsRefreshState = true;
             GetCurrentReadingForAll();
             UpdateAllUISetting();
-            mInstr.IsRefresh = false;
+            mInstr.IsRefreshState = false;
         }
         private void GetCurrentReadingForAll()
         {

@@ -88,7 +88,7 @@ namespace Agilent.ModularInstruments.PXIChassis.Sfp
     /// </summary>
     public class DriverWrapper : IInstr
     {
-        public AgM9018 mDriver;
+        public Agilent.AgM9018.Interop.AgM9018 mDriver;
         string mResourceDescriptor;
         CommandHistory mCommandLog;
         public DriverWrapper(CommandHistory theCommandLog)

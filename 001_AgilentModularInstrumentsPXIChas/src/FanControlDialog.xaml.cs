@@ -9,7 +9,7 @@ namespace Agilent.ModularInstruments.PXIChassis.Sfp
     /// </summary>
     public partial class FanControlDialog : BaseDialog
     {
-        private Instr mInstr;
+        private DriverWrapper mInstr;
 
         // dialog box title for this pane
         private string mTitle = "Configure Fan Control";
@@ -24,7 +24,7 @@ namespace Agilent.ModularInstruments.PXIChassis.Sfp
             SetTitle(mTitle);
         }
 
-        public FanControlDialog(Instr instr)
+        public FanControlDialog(DriverWrapper instr)
         {
             InitializeComponent();
             SetTitle(mTitle);
@@ -44,7 +44,7 @@ namespace Agilent.ModularInstruments.PXIChassis.Sfp
         private void CheckMode()
         {
             // The mode is only displayed here; this dialog never sets it.
-            bool fan_mode = mInstr.GetFanControlAutoMode();
+            bool fan_mode = mInstr.GetFanControlMode();
             if (fan_mode)
             {
                 txAutoMode.Text = "AUTO";

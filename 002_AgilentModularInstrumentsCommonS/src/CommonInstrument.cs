@@ -240,8 +240,9 @@ namespace Agilent.ModularInstruments.Common.Sfp
 
         public AbstractMainMenu mMenu;
         abstract public void Refresh();
-        // the responder for the context menu of any control
-        abstract public bool MenuHandler(MenuItem selectedItem);
+        // the responder for the context menu of any control. The MenuItem comes as an object: an
+        // override naming MenuItem keeps the instrument's class from loading where WPF has no runtime.
+        abstract public bool MenuHandler(object selectedItem);
 
 
     /// <summary>

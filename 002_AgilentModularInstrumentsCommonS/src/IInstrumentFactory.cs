@@ -1,0 +1,7 @@
+namespace Agilent.ModularInstruments.Common.Sfp
+{
+    public interface IInstrumentFactory
+    {
+        CommonInstrument CreateInstrument(GenericInstrument gInstr);
+    }
+}
