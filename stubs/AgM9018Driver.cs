@@ -2,10 +2,12 @@
 // these machines. It holds plain nominal readings and settings in the object, with members of its
 // own to change a reading or queue an error, so that the program's code runs without a chassis.
 // Every call before a successful Initialize throws, and without "simulate=true" Initialize
-// refuses a resource that the VISA stand-in does not list.
+// refuses a resource that the VISA stand-in does not list. A logical name saved in the
+// configuration store stand-in's own file stands for its resource, as the driver resolves it.
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Ivi.ConfigStore;
 
 namespace Agilent.AgM9018.Interop
 {
@@ -129,7 +131,9 @@ namespace Agilent.AgM9018.Interop
                         model = setup.Trim().Substring(6);
                 }
             }
-            if (!simulate && new Visa.ResourceManager().VidPid(ResourceName) == null)
+            IviConfigStore store = new IviConfigStore(IviConfigStore.DefaultFileName);
+            string resource = store.LogicalNames.Contains(ResourceName) ? store.Resource(ResourceName) : ResourceName;
+            if (!simulate && new Visa.ResourceManager().VidPid(resource) == null)
                 throw new ArgumentException("Resource not found: " + ResourceName);
 
             mIdentity.InstrumentModel = model;

@@ -1,6 +1,7 @@
 // Stand-in for the IVI configuration store, the outside component that keeps the saved instrument
 // connections (logical names). It keeps each logical name with its description and resource in
-// an XML file whose path it is given.
+// an XML file whose path it is given; programs and drivers share the one at DefaultFileName.
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -12,6 +13,14 @@ namespace Ivi.ConfigStore
     {
         private string mFileName;
         private XElement mRoot;
+
+        /// <summary>
+        /// The store's own file, under the user's application data.
+        /// </summary>
+        public static string DefaultFileName
+        {
+            get { return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "IviConfigStore", "IviConfigStore.xml"); }
+        }
 
         public IviConfigStore(string fileName)
         {

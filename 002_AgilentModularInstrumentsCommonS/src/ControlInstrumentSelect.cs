@@ -37,6 +37,7 @@ namespace Agilent.ModularInstruments.Common.Sfp
         public ControlInstrumentSelect(DeviceFinder theInstrFinder, bool supportsMultiDevices, bool showDevicesInSimulation, bool showLogicalInstruments, bool showAdvanced, string helpPath)
         {
             InitializeComponent();
+            comboBoxMode.ItemsSource = Enum.GetValues(typeof(SelectionStyleEnum));
             mHelpPath = helpPath;
             mInstrFinder = theInstrFinder;
             mAllowMultiSelect = supportsMultiDevices;
@@ -107,6 +108,7 @@ namespace Agilent.ModularInstruments.Common.Sfp
 								{
 									SelectionStyle = SelectionStyleEnum.Modules;
 								}
+								comboBoxMode.SelectedItem = SelectionStyle;
 
 
                 // determine whether current string (if any) matches list of instruments and if so, select that item
@@ -444,6 +446,11 @@ namespace Agilent.ModularInstruments.Common.Sfp
                 TextBoxSelectedModules.Text = s1;
             }
     
+
+        private void comboBoxMode_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            SelectionStyle = (SelectionStyleEnum)comboBoxMode.SelectedItem;
+        }
 
         private void listBoxInstrs_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {

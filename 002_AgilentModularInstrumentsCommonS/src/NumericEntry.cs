@@ -85,9 +85,14 @@ namespace Agilent.ModularInstruments.Common.Sfp
 
         private void UpdateValue(double value, bool send)
         {
+            // The text is rewritten only for a new value, so a refresh of the same value leaves
+            // what is being typed alone.
             bool changed = (value != mValue);
             mValue = value;
-            Text = mValue.ToString();
+            if (changed)
+            {
+                Text = mValue.ToString();
+            }
             if (send && (changed || !mIsCheckValueChange) && eventValueChanged != null)
             {
                 eventValueChanged(mValue);

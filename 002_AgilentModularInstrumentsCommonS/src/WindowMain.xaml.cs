@@ -43,19 +43,16 @@ namespace Agilent.ModularInstruments.Common.Sfp
 
         public string InstrumentStatus
         {
-            get { return textInstrumentStatus.Text; }
             set { textInstrumentStatus.Text = value; }
         }
 
         public bool ErrorStatus
         {
-            get { return textErrorStatus.Visibility == Visibility.Visible; }
             set { textErrorStatus.Visibility = value ? Visibility.Visible : Visibility.Hidden; }
         }
 
         public UIElement InstrumentPanel
         {
-            get { return (UIElement)panelHost.Content; }
             set { panelHost.Content = value; }
         }
 
@@ -119,7 +116,8 @@ namespace Agilent.ModularInstruments.Common.Sfp
                 showDialog = true;
             }
 
-            mInstrument.DoStartInstr();
+            if (!mInstrument.DoStartInstr())
+                return false;
             foreach (MenuItem item in mInstrument.MainMenu)
             {
                 item.Click += menuInstrument_Click;
