@@ -149,14 +149,16 @@ namespace Agilent.AgM9018.Interop
         }
 
         /// <summary>
-        /// The names of the readings that are past their alarm limits, whether the alarm is
-        /// enabled or not.
+        /// What has readings past its alarm limits, whether the alarm is enabled or not: the fans,
+        /// the temperature sensors, and each rail by name.
         /// </summary>
         internal List<string> ReadingsPastLimit()
         {
             List<string> names = new List<string>();
-            names.AddRange(mFans.Names.Where(name => mFans[name].RPM < mFans.Alarm.MinRPM));
-            names.AddRange(mTemperatureSensors.Names.Where(name => mTemperatureSensors[name].Temperature > mTemperatureSensors.Alarm.MaxTemp));
+            if (mFans.Alarm.PastLimit())
+                names.Add("Fans");
+            if (mTemperatureSensors.Alarm.PastLimit())
+                names.Add("TemperatureSensors");
             names.AddRange(mVoltageRails.Names.Where(name => mVoltageRails[name].Alarm.PastLimit()));
             return names;
         }
