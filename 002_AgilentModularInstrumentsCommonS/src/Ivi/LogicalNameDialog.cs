@@ -38,6 +38,7 @@ namespace Agilent.ModularInstruments.Common.Sfp.Ivi
             StackPanel buttons = new StackPanel();
             buttons.Orientation = Orientation.Horizontal;
             buttons.HorizontalAlignment = HorizontalAlignment.Right;
+            buttons.Margin = new Thickness(0, 8, 0, 0);
             buttons.Children.Add(OkButton);
             buttons.Children.Add(cancelButton);
 
@@ -48,7 +49,6 @@ namespace Agilent.ModularInstruments.Common.Sfp.Ivi
             panel.Children.Add(LogicalNameComboBox);
             panel.Children.Add(new Label() { Content = "Description:" });
             panel.Children.Add(DescriptionTextBox);
-            buttons.Margin = new Thickness(0, 8, 0, 0);
             panel.Children.Add(buttons);
             Content = panel;
         }
