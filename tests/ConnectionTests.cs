@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.IO;
 using Agilent.AgM9018.Interop;
 using Agilent.ModularInstruments.Common.Sfp;
@@ -94,6 +95,38 @@ namespace Agilent.ModularInstruments.PXIChassis.Sfp.Tests
 
             Assert.Equal(1, result);
             Assert.Equal("Past limit: VPLUS_5_0", message);
+        }
+
+        [Fact]
+        public void ResetRestoresTheChassisDefaultsAndIsLogged()
+        {
+            AgM9018Class driver = new AgM9018Class();
+            MainInstrument instrument = TestDriver.OpenSimulated(driver, "M9018A");
+            DriverWrapper wrapper = (DriverWrapper)instrument.Driver;
+            driver.Fans["FAN1"].RPM = 3000;
+            wrapper.SetFanControlTemperature(60);
+
+            instrument.Driver.Reset();
+
+            Assert.Equal(2000, wrapper.GetFanSpeed(FanName.FAN1));
+            Assert.Equal(50, wrapper.GetFanControlTemperature());
+            Assert.EndsWith("Utility.Reset()", instrument.GetHistory());
+            Assert.Empty(ErrorReporter.Errors);
+        }
+
+        [Fact]
+        public void ClosingClosesTheDriverOnlyWhenNotCancelled()
+        {
+            MainInstrument instrument = TestDriver.OpenSimulated(new AgM9018Class(), "M9018A");
+            DriverWrapper wrapper = (DriverWrapper)instrument.Driver;
+
+            instrument.ApplicationClosing(new CancelEventArgs(true));
+            Assert.Equal(2000, wrapper.GetFanSpeed(FanName.FAN1));
+            Assert.Empty(ErrorReporter.Errors);
+
+            instrument.ApplicationClosing(new CancelEventArgs(false));
+            Assert.Equal(0, wrapper.GetFanSpeed(FanName.FAN1));
+            Assert.Contains("not initialized", Assert.Single(ErrorReporter.Errors));
         }
     }
 }
