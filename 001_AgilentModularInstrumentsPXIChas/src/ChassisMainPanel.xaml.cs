@@ -168,9 +168,9 @@ namespace Agilent.ModularInstruments.PXIChassis.Sfp
 
         private void InitializeVoltageLabel()
         {
-            // The decimal separator comes from the currency format of the current culture, so a
+            // The decimal separator comes from the number format of the current culture, so a
             // label such as "+3.3V:" shows "+3,3V:" on a comma culture.
-            string decimalSep = System.Globalization.CultureInfo.CurrentCulture.NumberFormat.CurrencyDecimalSeparator;
+            string decimalSep = System.Globalization.CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator;
             this.lbMonitorVplus3.Content = "+3" + decimalSep + "3V:";
             this.lbMonitorVplus5.Content = "+5" + decimalSep + "0V:";
             this.lbMonitorVplus12.Content = "+12" + decimalSep + "0V:";

@@ -135,9 +135,9 @@ namespace Agilent.ModularInstruments.Common.Sfp
                         string rsrc = mod.ResourceName;
                         if (currentAddr.Contains(rsrc))
                         {
-                            // With several addresses, each match is added to the multi-selection.
-                            // With exactly one, it is selected and the search stops.
-                            if (numAddrs > 1)
+                            // With several addresses and multi-selection, each match is added to
+                            // the selection. Otherwise the first match is selected and the search stops.
+                            if (numAddrs > 1 && mAllowMultiSelect)
                             {
                                 listBoxInstrs.SelectedItems.Add(mod);
                             }
@@ -202,9 +202,9 @@ namespace Agilent.ModularInstruments.Common.Sfp
                 // remove newlines & carriage returns
                 moduleText = moduleText.Replace("\r", "");
                 moduleText = moduleText.Replace("\n", "");
-                // Entries are separated by ';'. For example, "a;b;" gives three entries, the last
-                // one empty, and an empty entry is still added as an address.
-                modules = moduleText.Trim().Split(';');
+                // Entries are separated by ';' and trimmed. For example, "a; b;" gives three
+                // entries, "a", "b" and the last one empty, and an empty entry is still added as an address.
+                modules = moduleText.Trim().Split(';', StringSplitOptions.TrimEntries);
             }
             catch { }
             numMods = modules.Length;
@@ -230,10 +230,11 @@ namespace Agilent.ModularInstruments.Common.Sfp
                     for (int i=0; i<numMods;i++)
                     {
                         mUserSelectedDevices.Add(modules[i]);
-                        if (Simulation)
+                        if (Simulation && mAllModules.Concat(mAllLogicalNames).All(mod => mod.ResourceName != modules[i]))
                         {
-                            // In simulation the typed entry is taken as the model name, matching
-                            // the simulated list entries, whose ResourceName is the model.
+                            // In simulation an entry that is no found module or saved instrument is
+                            // taken as the model name, matching the simulated list entries, whose
+                            // ResourceName is the model.
                             mUserSelectedDevices.Model.Add(modules[i]);
                         }
                         else
