@@ -502,7 +502,7 @@ namespace Agilent.ModularInstruments.PXIChassis.Sfp
         public AgM9018RefClockSourceEnum GetReferenceClockSource()
         {
             // Fallback source value used when the read fails.
-            AgM9018RefClockSourceEnum refClkSrc = (AgM9018RefClockSourceEnum)1;
+            AgM9018RefClockSourceEnum refClkSrc = AgM9018RefClockSourceEnum.AgM9018RefClockSrcInternal;
             try
             {
                 refClkSrc = mDriver.ReferenceClock.Source;
@@ -622,22 +622,19 @@ namespace Agilent.ModularInstruments.PXIChassis.Sfp
             return minVoltageLimit;
         }
 
-        /// <summary>
-        /// The local is named min but holds the rail's maximum alarm voltage.
-        /// </summary>
         public double GetMaxVoltageLimit(VoltageRailName name)
         {
-            double minVoltageLimit = 0.0;
+            double maxVoltageLimit = 0.0;
             string string_enum_value = name.ToString();
             try
             {
-                minVoltageLimit = ((IAgM9018VoltageRail)mDriver.VoltageRails[string_enum_value]).Alarm.MaxVoltage;
+                maxVoltageLimit = ((IAgM9018VoltageRail)mDriver.VoltageRails[string_enum_value]).Alarm.MaxVoltage;
             }
             catch (Exception ex)
             {
                 ErrorReporter.ReportError(ex);
             }
-            return minVoltageLimit;
+            return maxVoltageLimit;
         }
 
         /// <summary>
