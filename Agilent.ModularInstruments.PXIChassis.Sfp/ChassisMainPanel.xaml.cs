@@ -487,15 +487,15 @@ namespace Agilent.ModularInstruments.PXIChassis.Sfp
 
             // get fan speed
             for (int fanEnum = 0; fanEnum <= FanCount - 1; fanEnum++)
-                FanSpeedArray[fanEnum] = mInstr.GetFanSpeed((FanName)Enum.ToObject(typeof(FanName), fanEnum));
+                FanSpeedArray[fanEnum] = mInstr.GetFanSpeed((FanName)fanEnum);
 
             // get temperature
             for (int tempEnum = 0; tempEnum <= TemperatureCount - 1; tempEnum++)
-                TemperatureArray[tempEnum] = mInstr.GetTemperature((TempSensorName)Enum.ToObject(typeof(TempSensorName), tempEnum));
+                TemperatureArray[tempEnum] = mInstr.GetTemperature((TempSensorName)tempEnum);
 
             // get voltage rail setting
             for (int voltageEnum = 0; voltageEnum <= VoltageCount / 2 - 1; voltageEnum++)
-                VoltageArray[voltageEnum] = mInstr.GetVoltage((VoltageRailName)Enum.ToObject(typeof(VoltageRailName), voltageEnum));
+                VoltageArray[voltageEnum] = mInstr.GetVoltage((VoltageRailName)voltageEnum);
 
             // get reference clock source
             RefClock = mInstr.GetReferenceClockSource().ToString();
@@ -516,8 +516,8 @@ namespace Agilent.ModularInstruments.PXIChassis.Sfp
             // get voltage alarm setting
             for (int voltageEnum = 0; voltageEnum <= VoltageCount / 2 - 1; voltageEnum++)
             {
-                MaxVoltageArray[voltageEnum] = mInstr.GetMaxVoltageLimit((VoltageRailName)Enum.ToObject(typeof(VoltageRailName), voltageEnum));
-                MinVoltageArray[voltageEnum] = mInstr.GetMinVoltageLimit((VoltageRailName)Enum.ToObject(typeof(VoltageRailName), voltageEnum));
+                MaxVoltageArray[voltageEnum] = mInstr.GetMaxVoltageLimit((VoltageRailName)voltageEnum);
+                MinVoltageArray[voltageEnum] = mInstr.GetMinVoltageLimit((VoltageRailName)voltageEnum);
             }
 
             // get alarm control enable state and alarm status
@@ -526,7 +526,7 @@ namespace Agilent.ModularInstruments.PXIChassis.Sfp
                 // Alarm index i is cast straight to AlarmFunctionName, so the enum order has to
                 // match alarmCheckBoxList, alarmButtonList and btnClearAlarmList: Fan,
                 // Temperature, +3.3, +5, +12, -12, RefClock.
-                AlarmFunctionName name = (AlarmFunctionName)Enum.ToObject(typeof(AlarmFunctionName), i);
+                AlarmFunctionName name = (AlarmFunctionName)i;
                 CheckBoxStateArray[i] = mInstr.GetAlarmControlEnableState(name);
                 // The alarm status is read only for alarms that are enabled. For a disabled alarm,
                 // AlarmStateArray keeps whatever value it held from an earlier refresh.
@@ -556,7 +556,7 @@ namespace Agilent.ModularInstruments.PXIChassis.Sfp
 
             // Trigger
             for (int i = 0; i <= TriggerBusCount - 1; i++)
-                trigButtonList[i].SetTriggerBusDirection(SetTriggerBusIndex(TrigBusArray[i]));
+                trigButtonList[i].SetTriggerBusDirection(GetTriggerBusIndex(TrigBusArray[i]));
 
             // alarm voltage
             for (int i = 0; i <= VoltageCount / 2 - 1; i++)
@@ -567,7 +567,7 @@ namespace Agilent.ModularInstruments.PXIChassis.Sfp
 
             for (int i = 0; i <= AlarmCount - 1; i++)
             {
-                AlarmFunctionName name = (AlarmFunctionName)Enum.ToObject(typeof(AlarmFunctionName), i);
+                AlarmFunctionName name = (AlarmFunctionName)i;
                 bool checkBoxState = CheckBoxStateArray[i];
                 alarmCheckBoxList[i].IsChecked = checkBoxState;
                 // The checkbox has to be set before SetEnableControl, because that method reads
@@ -584,15 +584,15 @@ namespace Agilent.ModularInstruments.PXIChassis.Sfp
             }
             // The lowest fan speed is parsed back from the fan text boxes, so it has to run after
             // those boxes are filled above. With speeds 1200, 980 and 1500 it shows 980.
-            this.txBoxAlarmFanSpeed.Text = Convert.ToString(SetLowesFanSpeed());
+            this.txBoxAlarmFanSpeed.Text = Convert.ToString(GetLowestFanSpeed());
 
             // The same applies to the highest temperature: with readings 31.5, 40 and 38 it shows
             // 40.
-            this.txBoxAlarmTemperature.Text = Convert.ToString(SetHighestTemperature());
+            this.txBoxAlarmTemperature.Text = Convert.ToString(GetHighestTemperature());
         }
 
         #region Calculate alarm data method
-        private double SetLowesFanSpeed()
+        private double GetLowestFanSpeed()
         {
             // double.Parse uses the current culture, and it throws on an empty or non-numeric box.
             // The text here was written by int.ToString in the same culture, so the round trip
@@ -610,7 +610,7 @@ namespace Agilent.ModularInstruments.PXIChassis.Sfp
 
             return fResult;
         }
-        private double SetHighestTemperature()
+        private double GetHighestTemperature()
         {
             // Starts from the first sensor and compares all eight, so the first one is compared
             // with itself once and that does no harm.
@@ -625,11 +625,11 @@ namespace Agilent.ModularInstruments.PXIChassis.Sfp
             return d;
         }
         /// <summary>
-        /// Set trigger bus index
+        /// Get trigger bus index
         /// </summary>
         /// <param name="trigBus">trigger bus selected</param>
         /// <returns>index on trigger bus combo box</returns>
-        private int SetTriggerBusIndex(AgM9018TrigBusEnum trigBus)
+        private int GetTriggerBusIndex(AgM9018TrigBusEnum trigBus)
         {
             // Maps a trigger bus to a combo-box index, with 0 meaning none. Bus0 to Bus6 map to 1
             // to 7, and any other value also falls back to 0, which looks the same as none.

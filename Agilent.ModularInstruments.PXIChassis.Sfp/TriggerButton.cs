@@ -5,7 +5,7 @@ namespace Agilent.ModularInstruments.PXIChassis.Sfp
 {
     /// <summary>
     /// Chooses the trigger bus for one trigger line: index 0 is none and 1 to 7 are bus 0 to 6,
-    /// the inverse of ChassisPanel.SetTriggerBusIndex.
+    /// the inverse of ChassisPanel.GetTriggerBusIndex.
     /// </summary>
     public class TriggerButton : ComboBox
     {
