@@ -75,8 +75,7 @@ namespace Agilent.ModularInstruments.Common.Sfp
                 {
                     if (resDic[key] == resourceItem)
                     {
-                        String rst = key.ToString();
-                        return rst;
+                        return key.ToString();
                     }
                 }
             }

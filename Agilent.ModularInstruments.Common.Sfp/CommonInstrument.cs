@@ -110,9 +110,7 @@ namespace Agilent.ModularInstruments.Common.Sfp
                 // The driver returns the models as one string separated by semicolons. "A;B"
                 // becomes the list ["A", "B"], and an empty string becomes a list holding one
                 // empty entry.
-                string lStrSupportedModels = Driver.SupportedModels;
-                string[] lStrsplitSupportedModel = lStrSupportedModels.Split(';');
-                _supportedModels = new List<string>(lStrsplitSupportedModel);
+                _supportedModels = new List<string>(Driver.SupportedModels.Split(';'));
                 _serialNumber = Driver.SerialNumber;
                 
             }
@@ -258,8 +256,7 @@ namespace Agilent.ModularInstruments.Common.Sfp
             {
                 // Several addresses are joined with "," for Initialize, unlike the ";" used by
                 // GetAddressList.
-                string infoTemp = String.Join(",", address);
-                res = Driver.Initialize(infoTemp, true, false, mSimulationMode, simulationModels,options);
+                res = Driver.Initialize(String.Join(",", address), true, false, mSimulationMode, simulationModels,options);
                 // An exception never leaves this method. Failure shows up only through the false
                 // return and the error out parameter.
                 error = null;

@@ -443,8 +443,7 @@ namespace Agilent.ModularInstruments.Common.Sfp
        
         private void setTextBoxSelectedModules(List<string> moduleList)
             {
-                string s1 = String.Join(";", moduleList.ToArray());
-                TextBoxSelectedModules.Text = s1;
+                TextBoxSelectedModules.Text = String.Join(";", moduleList.ToArray());
             }
     
 
