@@ -19,19 +19,19 @@ namespace Agilent.ModularInstruments.PXIChassis.Sfp
         {
             // Start arguments are two resource session strings and an optional
             // flag that is passed on to the startup.
-            string startSaString = "";
-            string startSgString = "";
+            string startString1 = "";
+            string startString2 = "";
             bool skipDialog = false;
 
             // Arguments are read by position; a missing one leaves its empty string or false
             // default, and any beyond the third are ignored.
             if (e.Args.Length > 0)
             {
-                startSaString = e.Args[0];
+                startString1 = e.Args[0];
             }
             if (e.Args.Length > 1)
             {
-                startSgString = e.Args[1];
+                startString2 = e.Args[1];
             }
             if (e.Args.Length > 2)
             {
@@ -50,7 +50,7 @@ namespace Agilent.ModularInstruments.PXIChassis.Sfp
             mainWindow.Show();
             // The window is shown before DoStartup so the startup steps have a visible owner; a
             // false result closes it again.
-            if ( ! mainWindow.DoStartup(startSaString, startSgString, skipDialog) )
+            if ( ! mainWindow.DoStartup(startString1, startString2, skipDialog) )
             {
                 mainWindow.Close();
             }
